@@ -28,7 +28,7 @@ public class Generator : MonoBehaviour {
     for(int i=0; i<num; i++){
       tmp = Henchmans.transform.GetChild(i);
       henchmanScript = tmp.GetComponent<Henchman>();
-      if(henchmanScript.status == Henchman.HENCHMAN_STATUS.NOT_USING){
+      if(henchmanScript.status == Henchman.HENCHMAN_STATUS.DEFAULT){
         tmp.gameObject.SendMessage("HenchmanStart");
         break;
       }

@@ -49,6 +49,12 @@ public class SceneController : MonoBehaviour {
 		BroadcastMessage("GameStart");		
 	}
 	
+	// キャラ選択ボタン（ボタン名＝キャラ名）
+	private void OnSelectCharactor(GameObject button){
+		SelectCharactor = button.name;
+		OnGameStart();
+	}
+
 	private void OnGameOver(){
 		Debug.Log ("SceneController.OnGameOver");
 		GameObject.Find("IMobileIcon").SendMessage("Show");

@@ -158,5 +158,6 @@ public class Henchman : Character {
 		this.spriteAnimation.enabled = false;
 		this.sprite.spriteName = defaultSpriteName;
 		this.disable = false;
+		this.followFlg = false;
 	}
 }

@@ -46,6 +46,8 @@ public class Player : Character {
 	}
 
 	public void OnEnable(){
+		baseName = playController.Root.GetComponent<SceneController>().SelectCharactor;
+		CharaSetting();
 		if(! sprite.enabled){
 			Debug.Log("enabled : " + true);
 			sprite.enabled = true;
