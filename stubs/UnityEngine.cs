@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine), which these machines do not have: objects and
 // components, the lifecycle and messages by name, coroutines, frames stepped by the host
-// (Engine.Step), a little physics (gravity, velocity, box raycasts), input, screen and PlayerPrefs.
-// No rendering and no collision detection: the host reports contacts. Only what src/ calls.
+// (Engine.Step), a little physics (gravity, velocity, standing on the ground, box raycasts), input,
+// screen and PlayerPrefs. Nothing is drawn and contacts are not detected: the host reports them.
+// Only what src/ calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace UnityEngine {
 
 	// Not Unity: the host's and the tests' handle on the engine.
 	public static class Engine {
-		public static List<GameObject> roots = new List<GameObject>();
+		internal static List<GameObject> roots = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<KeyValuePair<GameObject, double>> destroying = new List<KeyValuePair<GameObject, double>>();
 		internal static double now;
@@ -23,7 +24,7 @@ namespace UnityEngine {
 		// Starts from no objects.
 		public static void Reset() {
 			roots.Clear(); coroutines.Clear(); destroying.Clear();
-			now = 0; frame = 0; Time.time = 0; Time.timeScale = 1f;
+			now = 0; frame = 0; Time.timeScale = 1f;
 			Input.mouseDown = false; Input.keys.Clear();
 		}
 
@@ -32,7 +33,6 @@ namespace UnityEngine {
 			frame++;
 			Time.deltaTime = seconds * Time.timeScale;
 			now += Time.deltaTime;
-			Time.time = (float)now;
 			List<Component> all = Live().SelectMany(g => g.components.ToList()).ToList();
 			List<Collider> ground = all.OfType<Collider>().Where(c => c.enabled && !c.isTrigger && c.rigidbody == null).ToList();
 			foreach (Rigidbody body in all.OfType<Rigidbody>()) {
@@ -57,6 +57,7 @@ namespace UnityEngine {
 			}
 		}
 
+		// The active objects, parents before children.
 		public static List<GameObject> Live() {
 			return roots.ToList().SelectMany(Tree).Where(g => g.activeInHierarchy).ToList();
 		}
@@ -126,7 +127,7 @@ namespace UnityEngine {
 			GameObject source = (GameObject)original;
 			var map = new Dictionary<object, object>();
 			GameObject copy = Copy(source, null, map);
-			foreach (var pair in map.Where(p => p.Key is MonoBehaviour || p.Key is Collider || p.Key is Rigidbody).ToList()) {
+			foreach (var pair in map.Where(p => p.Key is Component).ToList()) {
 				for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 						if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
@@ -142,14 +143,9 @@ namespace UnityEngine {
 		}
 
 		static GameObject Copy(GameObject source, Transform parent, Dictionary<object, object> map) {
-			var copy = new GameObject(source.name) { tag = source.tag };
-			copy.self = false;
+			var copy = new GameObject(source.name) { tag = source.tag, self = false };
 			copy.transform.parent = parent;
-			Engine.Refresh(copy);
-			copy.self = parent != null ? source.self : false;
-			copy.transform.localPosition = source.transform.localPosition;
-			copy.transform.localScale = source.transform.localScale;
-			copy.transform.rotation = source.transform.rotation;
+			if (parent != null) copy.self = source.self;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			foreach (Component c in source.components.Skip(1)) {
@@ -251,19 +247,11 @@ namespace UnityEngine {
 			return received;
 		}
 
-		public void BroadcastMessage(string methodName) {
-			Broadcast(methodName, null, false);
-		}
-
-		public void BroadcastMessage(string methodName, object value) {
-			Broadcast(methodName, value, true);
-		}
-
 		// This object first, then its children in order.
-		void Broadcast(string methodName, object value, bool hasValue) {
+		public void BroadcastMessage(string methodName) {
 			if (!activeInHierarchy) return;
-			Send(methodName, value, hasValue, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.children.ToList()) child.gameObject.Broadcast(methodName, value, hasValue);
+			Send(methodName, null, false, SendMessageOptions.DontRequireReceiver);
+			foreach (Transform child in transform.children.ToList()) child.gameObject.BroadcastMessage(methodName);
 		}
 
 		// Over active objects, by name or by the end of a path ("Play/Player"; "/Root/Play" from the top).
@@ -279,14 +267,9 @@ namespace UnityEngine {
 		public string tag { get { return go.tag; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
-		public AudioSource audio { get { return go.audio; } }
 
 		public T GetComponent<T>() {
 			return go.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type) {
-			return go.GetComponent(type);
 		}
 
 		public void SendMessage(string methodName) {
@@ -431,12 +414,7 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-
-		public override string ToString() {
-			return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")";
-		}
 	}
 
 	// Holds Euler angles in degrees, which is all the game reads of it.
@@ -458,7 +436,6 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float deltaTime;
-		public static float time;
 		public static float timeScale = 1f;
 	}
 
@@ -503,7 +480,7 @@ namespace UnityEngine {
 		public static int height = 720;
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer }
+	public enum RuntimePlatform { Android }
 
 	// This build stands for the phone.
 	public static class Application {
@@ -543,21 +520,20 @@ namespace UnityEngine {
 		}
 	}
 
+	// Runs along +z.
 	public struct Ray {
 		public Vector3 origin;
-		public Vector3 direction;
 	}
 
 	public struct RaycastHit {
 		public Transform transform;
-		public Collider collider;
 	}
 
 	// Looks along +z; the screen's centre is at x = y = 0.
 	public class Camera : Behaviour {
 		public Ray ScreenPointToRay(Vector3 point) {
 			Vector3 at = transform.position;
-			return new Ray { origin = new Vector3(at.x + point.x - Screen.width / 2f, at.y + point.y - Screen.height / 2f, at.z), direction = Vector3.forward };
+			return new Ray { origin = new Vector3(at.x + point.x - Screen.width / 2f, at.y + point.y - Screen.height / 2f, at.z) };
 		}
 	}
 
@@ -591,10 +567,10 @@ namespace UnityEngine {
 				if (c == null || !c.enabled || d < 0 || d > distance || d >= nearest) continue;
 				if (Math.Abs(ray.origin.x - p.x) <= s.x / 2 && Math.Abs(ray.origin.y - p.y) <= s.y / 2) {
 					nearest = d;
-					hit = new RaycastHit { transform = g.transform, collider = c };
+					hit = new RaycastHit { transform = g.transform };
 				}
 			}
-			return hit.collider != null;
+			return hit.transform != null;
 		}
 	}
 

@@ -233,6 +233,7 @@ public class JobsTests : IDisposable {
 		Touch(cat, "Player");
 		Do("wait 1.2");
 		Assert.Equal(2, Count("Roofs"));
+		Assert.Equal(2, Count("Items"));
 		Assert.False(Get<UISprite>("Street1").enabled);
 		Assert.True(Get<UISprite>("BonusSky1").enabled);
 		Assert.Null(Obj("BottomStage"));
@@ -287,6 +288,7 @@ public class JobsTests : IDisposable {
 		Do("click Root OnGameStart", "wait 5.1", "click Play OnPause");
 		float x = Obj("BackLayerStreet").transform.localPosition.x;
 		int items = Count("Items");
+		Assert.NotNull(Obj("PausePanel"));
 		Do("tap", "wait 3");
 		Assert.Equal(x, Obj("BackLayerStreet").transform.localPosition.x);
 		Assert.Equal(items, Count("Items"));
@@ -300,15 +302,18 @@ public class JobsTests : IDisposable {
 		DataManager.GetInstance().SetHiscore(600);
 		Do("click Top OnCharaSelect", "click Root OnSelectCharactor kuro", "wait 5.1");
 		Touch(Enemy(), "Player");
-		Do("wait 1", "click Result OnRetry", "wait 0.5");
+		Do("wait 1");
+		Assert.Null(Obj("NewRecord"));
+		Do("click Result OnRetry", "wait 0.5");
 		Assert.Null(Obj("Result"));
 		Assert.Equal("0", Label("ScoreStarLabel"));
 		Assert.Equal(0, Count("Items") + Count("Enemies"));
 		Assert.StartsWith("kuro", SpriteName("Player"));
 		PlayAndDie(20);
+		string total = Label("ResultTotalLabel");
 		Do("click Result OnTop");
 		Assert.Null(Obj("Play"));
-		Assert.Equal(DataManager.GetInstance().GetHiscore().ToString(), Label("HiScoreLabel"));
+		Assert.Equal(total, Label("HiScoreLabel"));
 	}
 
 	[Fact]
