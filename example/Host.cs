@@ -108,10 +108,15 @@ public static class Host {
 			if (label != null) Console.WriteLine(Engine.Path(g) + " = " + Shown(label));
 			UISprite sprite = g.GetComponent<UISprite>();
 			Transform up = g.transform.parent;
-			if (sprite != null && sprite.enabled && (up == null || up.GetComponent<NumbersSprite>() == null)) {
+			if (sprite != null && sprite.enabled && Seen(g.transform) && (up == null || up.GetComponent<NumbersSprite>() == null)) {
 				Console.WriteLine(Engine.Path(g) + " " + sprite.spriteName);
 			}
 		}
+	}
+
+	// Not under a panel faded out.
+	static bool Seen(Transform t) {
+		return t == null || (t.GetComponent<UIPanel>() == null || t.GetComponent<UIPanel>().alpha > 0) && Seen(t.parent);
 	}
 
 	// The digits stand right to left from numbers0.

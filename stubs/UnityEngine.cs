@@ -303,7 +303,7 @@ namespace UnityEngine {
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
-			return Start(routine, null);
+			return Run(routine, null);
 		}
 
 		public Coroutine StartCoroutine(string methodName) {
@@ -311,10 +311,10 @@ namespace UnityEngine {
 			for (Type t = GetType(); m == null; t = t.BaseType) {
 				m = t.GetMethod(methodName, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			}
-			return Start((IEnumerator)m.Invoke(this, null), methodName);
+			return Run((IEnumerator)m.Invoke(this, null), methodName);
 		}
 
-		Coroutine Start(IEnumerator routine, string methodName) {
+		Coroutine Run(IEnumerator routine, string methodName) {
 			var c = new Coroutine { owner = this, routine = routine, name = methodName };
 			Engine.coroutines.Add(c);
 			c.Next();
