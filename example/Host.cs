@@ -26,8 +26,8 @@ public static class Host {
 	}
 
 	public static void Command(string line) {
-		string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (a.Length == 0 || a[0].StartsWith("#")) return;
+		string[] a = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0) return;
 		switch (a[0]) {
 		case "click": Click(a); break;
 		case "tap":
