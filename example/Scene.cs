@@ -171,7 +171,6 @@ public static class Scene {
 		howTo.panelName = new[] { "howto1", "howto2" };
 		howTo.backButton = Button("BackButton", howToLayer, -400, -250, "back_button");
 		howTo.nextButton = Button("NextButton", howToLayer, 400, -250, "next_button");
-		Button("CloseButton", howToLayer, 450, 250, "close_button");
 
 		root.active = true;
 	}
