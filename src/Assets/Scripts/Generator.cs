@@ -23,13 +23,13 @@ public class Generator : MonoBehaviour {
 
   private void ItemHenchmanGenerate() {
     int num = Henchmans.transform.childCount;
-    Transform tmp = null;
+    Transform child = null;
     Henchman henchmanScript = null;
     for(int i=0; i<num; i++){
-      tmp = Henchmans.transform.GetChild(i);
-      henchmanScript = tmp.GetComponent<Henchman>();
+      child = Henchmans.transform.GetChild(i);
+      henchmanScript = child.GetComponent<Henchman>();
       if(henchmanScript.status == Henchman.HENCHMAN_STATUS.DEFAULT){
-        tmp.gameObject.SendMessage("HenchmanStart");
+        child.gameObject.SendMessage("HenchmanStart");
         break;
       }
     }
@@ -92,8 +92,8 @@ public class Generator : MonoBehaviour {
     instantiateObj.SendMessage("StartMove");
   }
 
-  private void RoofGenerate(bool isFist) {
-    if(isFist){
+  private void RoofGenerate(bool isFirst) {
+    if(isFirst){
       for(int i=0; i<2; i++){
         GameObject obj = RoofObjs[i];
         GameObject instantiateObj = Instantiate(obj) as GameObject;

@@ -41,8 +41,8 @@ public class NumbersSprite : MonoBehaviour {
 
     // 桁数が減ったときの不要オブジェクト削除
     if( textLen < transform.GetChildCount() ) {
-      int tmp = transform.GetChildCount();
-      for( int i = textLen; i < tmp; i++ ) {
+      int childCount = transform.GetChildCount();
+      for( int i = textLen; i < childCount; i++ ) {
         Destroy( transform.GetChild(i).gameObject );
       }
     }

@@ -51,7 +51,7 @@ public class PlayController : MonoBehaviour {
   private float bonusTmpSpeed;
   public static bool isBonusMode;
 
-  private int addRoodCnt;
+  private int addRoofCnt;
   private float extensionGigantTime;
   private bool GigantButtonActiveFlag;
   private bool ArrowFlag;
@@ -149,10 +149,10 @@ public class PlayController : MonoBehaviour {
     while (true) {
       yield return new WaitForSeconds(intervalRoof);
       if (GameMaster.IsPlay()) {
-        if (addRoodCnt < LimitAddRoofNum) {
+        if (addRoofCnt < LimitAddRoofNum) {
           Generator.SendMessage("RoofGenerate", false);
-          addRoodCnt++;
-          if (addRoodCnt == LimitAddRoofNum) {
+          addRoofCnt++;
+          if (addRoofCnt == LimitAddRoofNum) {
             ArrowFlag = true;
             StartCoroutine(BonusArrow());
           }
@@ -233,7 +233,7 @@ public class PlayController : MonoBehaviour {
   private void BonusStandby(){
     GigantButtonActiveFlag = GigantButton.active;
     GigantButton.SetActiveRecursively(false);
-    addRoodCnt = 0;
+    addRoofCnt = 0;
   }
   
   private void OnBonusStart(){

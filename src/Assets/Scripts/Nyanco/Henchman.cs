@@ -3,7 +3,7 @@ using System.Collections;
 
 public class Henchman : Character {
 
-	public Henchman.HENCHMAN_STATUS status = Henchman.HENCHMAN_STATUS.DEFAULT;
+	public HENCHMAN_STATUS status = HENCHMAN_STATUS.DEFAULT;
 	public GameObject Player;
 	public float jumpDelay = 0f;
 	public float RunningPositionX;
@@ -41,11 +41,11 @@ public class Henchman : Character {
 		
 	void Update(){
 		switch(status){
-		case Henchman.HENCHMAN_STATUS.MOVING:
+		case HENCHMAN_STATUS.MOVING:
 			updateMove();  
 			break;
 			
-		case Henchman.HENCHMAN_STATUS.DEAD:
+		case HENCHMAN_STATUS.DEAD:
 			this.transform.Translate(Vector3.left * PlayController.moveSpeed * Time.deltaTime);
 			break;
 		}
@@ -63,7 +63,7 @@ public class Henchman : Character {
 	}
 	
 	private void HenchmanStart(){
-		this.status = Henchman.HENCHMAN_STATUS.MOVING;
+		this.status = HENCHMAN_STATUS.MOVING;
 	}
 	
 	private void updateMove(){
@@ -103,14 +103,14 @@ public class Henchman : Character {
 
 	// 後方を走る処理へ移行			
 	private void switchFollowing(){
-		this.status = Henchman.HENCHMAN_STATUS.FOLLOWING;
+		this.status = HENCHMAN_STATUS.FOLLOWING;
 		transform.collider.isTrigger = false;
 		transform.rigidbody.useGravity = true;
 		this.transform.localPosition = new Vector3(RunningPositionX, this.transform.localPosition.y, RunningPositionZ);	
 	}
 	
 	public void HenchmanJump(){
-		if(this.status == Henchman.HENCHMAN_STATUS.FOLLOWING && enabled){
+		if(this.status == HENCHMAN_STATUS.FOLLOWING && enabled){
 			StartCoroutine(delayJump());
 		}
 	}
@@ -124,13 +124,13 @@ public class Henchman : Character {
 	
 	public void OnCollisionEnter (Collision collision ){
 		
-		if(this.status == Henchman.HENCHMAN_STATUS.FOLLOWING){
+		if(this.status == HENCHMAN_STATUS.FOLLOWING){
 			this.land();
 		}
 	}
 		
 	private void HenchmanTumble(){
-		this.status = Henchman.HENCHMAN_STATUS.DEAD;
+		this.status = HENCHMAN_STATUS.DEAD;
 		
 		iTween.Stop(this.gameObject);
 		this.transform.rotation = Quaternion.Euler(Vector3.zero);
@@ -146,7 +146,7 @@ public class Henchman : Character {
 	}
 	
 	private void returnDefault(){
-		this.status = Henchman.HENCHMAN_STATUS.DEFAULT;
+		this.status = HENCHMAN_STATUS.DEFAULT;
 		
 		iTween.Stop(this.gameObject);
 		this.rigidbody.useGravity = false;
