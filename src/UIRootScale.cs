@@ -18,7 +18,7 @@ public class UIRootScale : MonoBehaviour {
             {
                 return 1f;
             }
-            return (float)Screen.height / (float)uiRoot_.manualHeight;
+            return (float)Screen.height / uiRoot_.manualHeight;
         }
     }
     #endregion

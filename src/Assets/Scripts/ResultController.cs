@@ -32,7 +32,7 @@ public class ResultController : MonoBehaviour {
 		scoreStarLabel.SendMessage("setNumber", Score.star);
 		scoreTotalLabel.SendMessage("setNumber", Score.total);
 		// スコア送信
-		RankingPlugin.sendScore((float)Score.total);
+		RankingPlugin.sendScore(Score.total);
 		// ハイスコアの更新
 		if(hiscore < Score.total){	// ハイスコアの更新
 			newRecord.SetActiveRecursively(true);

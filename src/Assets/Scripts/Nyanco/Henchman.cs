@@ -136,8 +136,7 @@ public class Henchman : Character {
 		this.transform.rotation = Quaternion.Euler(Vector3.zero);
 		this.spriteAnimation.enabled = false;
 		this.sprite.spriteName = this.rotateSpriteFrameName;
-		Vector3 rot = new Vector3(0.0f, 2.0f, 0.0f );
-		this.rigidbody.velocity = rot;
+		this.rigidbody.velocity = new Vector3(0.0f, 2.0f, 0.0f );
 
 	}
 

@@ -106,14 +106,14 @@ public class Player : Character {
 		}
 		
 		if(collider.tag.Equals("ItemStar")){		// 星を取る
-			UISprite sprite = (UISprite)collider.GetComponent("UISprite");
+			UISprite sprite = collider.GetComponent<UISprite>();
 			sprite.spriteName = "effect7";
 			Destroy(collider, 0.35f);
 			playController.SendMessage("AddScoreStar");
 			// 音再生
 			gameObject.audio.PlayOneShot(audioClip[5]);	
 		}else if(collider.tag.Equals("ItemFish")){		// 魚を取る
-			UISprite sprite = (UISprite)collider.GetComponent("UISprite");
+			UISprite sprite = collider.GetComponent<UISprite>();
 			sprite.spriteName = "effect6";
 			Destroy(collider, 0.35f);
 			fishCount++;
