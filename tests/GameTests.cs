@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, through the scene that the example builds and its commands.
+// One short test for each thing the game does, through the scene that the example builds and its commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,10 +7,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobsTests : IDisposable {
+public class GameTests : IDisposable {
 	readonly StringWriter log = new StringWriter();
 
-	public JobsTests() {
+	public GameTests() {
 		Console.SetOut(log);
 		PlayerPrefs.DeleteAll();
 		Screen.width = 1280;
@@ -80,7 +80,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job01_TitleShowsTheSavedHiscore() {
+	public void TitleShowsTheSavedHiscore() {
 		DataManager.GetInstance().SetHiscore(1234);
 		Restart();
 		Assert.True(Obj("Root/Top").active);
@@ -92,7 +92,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job02_HowToPages() {
+	public void HowToPages() {
 		Do("click Root OnHowTo");
 		Assert.Equal(-5, Obj("HowToLayer").transform.localPosition.z);
 		Do("click HowToLayer OnNext");
@@ -107,7 +107,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job03_SelectPanelOpensAsManyCharactersAsTheHiscoreUnlocks() {
+	public void SelectPanelOpensAsManyCharactersAsTheHiscoreUnlocks() {
 		DataManager.GetInstance().SetHiscore(1200);
 		Do("click Top OnCharaSelect");
 		Assert.Equal(new[] { true, true, true, false, false }, Scene.Characters.Select(c => Obj(c).collider.enabled));
@@ -117,7 +117,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job04_ChosenCharacterPlays() {
+	public void ChosenCharacterPlays() {
 		DataManager.GetInstance().SetHiscore(600);
 		Do("click Top OnCharaSelect", "click Root OnSelectCharactor shiro");
 		Assert.Null(Obj("Play"));
@@ -128,14 +128,14 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job05_RankingAndRecommendedAppsReachThePlugins() {
+	public void RankingAndRecommendedAppsReachThePlugins() {
 		Do("click Root OnRanking", "click Root OnRecommended");
 		Assert.Contains("ScoreBoardAppPlugin.showScoreBoard(com.unity3d.player.UnityPlayer.currentActivity, com.example.shingekinyanko)", log.ToString());
 		Assert.Contains("GameFeatAppController.show(com.unity3d.player.UnityPlayer.currentActivity)", log.ToString());
 	}
 
 	[Fact]
-	public void Job06_GameStartsAndGeneratesOverTime() {
+	public void GameStartsAndGeneratesOverTime() {
 		Do("click Root OnGameStart");
 		Assert.Equal("0", Label("ScoreStarLabel"));
 		Assert.All(Get<PlayController>("Play").Fish, f => Assert.Equal("uo_waku_2", f.spriteName));
@@ -152,7 +152,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job07_RunningScrollsCountsAndClears() {
+	public void RunningScrollsCountsAndClears() {
 		Do("click Root OnGameStart", "wait 3");
 		float x = Obj("BackLayerStreet").transform.localPosition.x;
 		Assert.InRange(Label("ScoreDistanceLabel").Length, 2, 3);
@@ -168,7 +168,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job08_JumpDoubleJumpAndLanding() {
+	public void JumpDoubleJumpAndLanding() {
 		Do("click Root OnGameStart", "wait 2.5", "tap 1220 660");
 		Assert.Equal(0, Obj("Player").rigidbody.velocity.y);
 		Do("tap");
@@ -187,7 +187,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job09_StarsCount() {
+	public void StarsCount() {
 		Do("click Root OnGameStart", "wait 5.1", "touch Player Star0");
 		Assert.Equal("1", Label("ScoreStarLabel"));
 		Assert.Equal("effect7", SpriteName("Star0"));
@@ -196,7 +196,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job10_FishFillTheGaugeAndGigantMode() {
+	public void FishFillTheGaugeAndGigantMode() {
 		Do("click Root OnGameStart", "wait 2.1");
 		for (int i = 0; i < 10; i++) {
 			GameObject fish = Spawn("ItemFishGenerate", "Items");
@@ -225,7 +225,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job11_CatThrowsUpToTheBonusStage() {
+	public void CatThrowsUpToTheBonusStage() {
 		Do("click Root OnGameStart", "wait 3");
 		float speed = PlayController.moveSpeed;
 		GameObject cat = Spawn("ItemCatGenerate", "Items");
@@ -248,7 +248,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job12_HenchmenFollowAndTakeTheHit() {
+	public void HenchmenFollowAndTakeTheHit() {
 		Do("click Root OnGameStart", "wait 8.1", "touch Player Henchman1", "wait 4");
 		Henchman henchman = Get<Henchman>("Henchman1");
 		Assert.Equal(Henchman.HENCHMAN_STATUS.FOLLOWING, henchman.status);
@@ -268,7 +268,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job13_GameOverShowsTheResultAndSavesTheRecord() {
+	public void GameOverShowsTheResultAndSavesTheRecord() {
 		DataManager.GetInstance().SetHiscore(100);
 		PlayAndDie(18);
 		int distance = int.Parse(Label("ResultDistanceLabel"));
@@ -284,7 +284,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job14_PauseStopsGameTime() {
+	public void PauseStopsGameTime() {
 		Do("click Root OnGameStart", "wait 5.1", "click Play OnPause");
 		float x = Obj("BackLayerStreet").transform.localPosition.x;
 		int items = Count("Items");
@@ -298,7 +298,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job15_RetryAndBackToTitle() {
+	public void RetryAndBackToTitle() {
 		DataManager.GetInstance().SetHiscore(600);
 		Do("click Top OnCharaSelect", "click Root OnSelectCharactor kuro", "wait 5.1");
 		Touch(Enemy(), "Player");
@@ -317,13 +317,13 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job16_BackKeyCallsTheAdSdksExit() {
+	public void BackKeyCallsTheAdSdksExit() {
 		Do("key Escape");
 		Assert.Contains("AidController.OnExit", log.ToString());
 	}
 
 	[Fact]
-	public void Job17_ProgressSurvivesARestart() {
+	public void ProgressSurvivesARestart() {
 		PlayAndDie(18);
 		string hiscore = Label("ResultTotalLabel");
 		Restart();
@@ -333,7 +333,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job18_ScreenFitting() {
+	public void ScreenFitting() {
 		Do("screen 1024 768");
 		UIRoot root = Get<UIRoot>("Root");
 		Assert.Equal(UIRoot.Scaling.FixedSize, root.scalingStyle);
@@ -350,7 +350,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job19_NumbersDrawRightToLeft() {
+	public void NumbersDrawRightToLeft() {
 		NumbersSprite label = Get<NumbersSprite>("HiScoreLabel");
 		label.setNumber(123);
 		Assert.Equal(new[] { "num_3", "num_2", "num_1" }, Enumerable.Range(0, 3).Select(i => label.transform.GetChild(i).GetComponent<UISprite>().spriteName));
@@ -362,7 +362,7 @@ public class JobsTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job20_EnemyKinds() {
+	public void EnemyKinds() {
 		Do("click Root OnGameStart", "wait 2.1");
 		while (Obj("EnemyFall(Clone)") == null || Obj("EnemyRunning(Clone)") == null || Obj("Enemy(Clone)") == null) {
 			Obj("Generator").SendMessage("EnemyGenerate");
